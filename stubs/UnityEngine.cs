@@ -114,7 +114,7 @@ namespace UnityEngine {
 	public struct RaycastHit { public Transform transform; public Vector3 point; }
 	public static class Physics {
 		public static bool Raycast (Ray ray, out RaycastHit hit) {
-			var c = Engine.colliders ().Where (c => c.touches (ray.origin, default)).OrderBy (c => c.transform.position.z).FirstOrDefault ();
+			var c = Engine.live<Collider> ().Where (c => c.touches (ray.origin, default)).OrderBy (c => c.transform.position.z).FirstOrDefault ();
 			hit = c == null ? default : new RaycastHit { transform = c.transform, point = new Vector3 (ray.origin.x, ray.origin.y, c.transform.position.z) };
 			return c != null;
 		}
@@ -189,8 +189,7 @@ namespace UnityEngine {
 			var m = target.GetType ().GetMethod (method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			m?.Invoke (target, m.GetParameters ().Length > 0 ? new[] { value } : null);
 		}
-		static IEnumerable<T> live<T> () => objects.Where (g => g.activeInHierarchy).SelectMany (g => g.comps.OfType<T> ()).ToList ();
-		internal static IEnumerable<Collider> colliders () => live<Collider> ();
+		internal static List<T> live<T> () => objects.Where (g => g.activeInHierarchy).SelectMany (g => g.comps.OfType<T> ()).ToList ();
 
 		public static void frame () {
 			foreach (var m in live<MonoBehaviour> ().Where (m => !m.started)) {
@@ -206,7 +205,7 @@ namespace UnityEngine {
 				t.act ();
 			}
 			DG.Tweening.DOTween.step (1 / 60f);
-			var cs = colliders ().ToList ();
+			var cs = live<Collider> ();
 			var now = new HashSet<(Collider, Collider)> ();
 			for (int i = 0; i < cs.Count; i++)
 				for (int j = i + 1; j < cs.Count; j++)
