@@ -101,7 +101,8 @@ namespace UnityEngine {
 		internal Vector3 extent => Vector3.Scale (transform.lossyScale, size);
 		internal bool touches (Vector3 p, Vector3 s) {
 			var q = transform.position;
-			return Math.Abs (p.x - q.x) * 2 < s.x + extent.x && Math.Abs (p.y - q.y) * 2 < s.y + extent.y;
+			var e = extent;
+			return Math.Abs (p.x - q.x) * 2 < s.x + e.x && Math.Abs (p.y - q.y) * 2 < s.y + e.y;
 		}
 	}
 

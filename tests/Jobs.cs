@@ -32,6 +32,12 @@ public class Jobs {
 		Object.Instantiate (durk.bullet, durk.root).transform.localPosition = g.transform.position;
 		wait (1);
 	}
+	/// <summary>The first enemy of the first wave, with the ship calm.</summary>
+	static GameObject first_enemy () {
+		calm ();
+		wait (50);
+		return live ("enemy").Single ();
+	}
 	static Enemy2[] blocks (GameObject qa) => Enumerable.Range (0, 4).Select (i => qa.transform.GetChild (i).GetComponent<Enemy2> ()).ToArray ();
 
 	[Fact]
@@ -100,9 +106,7 @@ public class Jobs {
 
 	[Fact]
 	public void shooting_enemies () {
-		calm ();
-		wait (50);
-		var e = live ("enemy")[0];
+		var e = first_enemy ();
 		var enemy = e.GetComponent<Enemy> ();
 		var life = enemy.life;
 		shoot (e);
@@ -201,9 +205,7 @@ public class Jobs {
 
 	[Fact]
 	public void collision () {
-		calm ();
-		wait (50);
-		var e = live ("enemy").Single ();
+		var e = first_enemy ();
 		ship.transform.localPosition = e.transform.localPosition;
 		wait (1);
 		Assert.True (find ("lose").activeSelf);
@@ -276,9 +278,7 @@ public class Jobs {
 
 	[Fact]
 	public void enemy_at_bottom_starts_again_or_loses () {
-		calm ();
-		wait (50);
-		var e = live ("enemy").Single ();
+		var e = first_enemy ();
 		wait (601);
 		Assert.True (e.transform.localPosition.y > 875);
 		Assert.False (find ("lose").activeSelf);
@@ -289,9 +289,7 @@ public class Jobs {
 
 	[Fact]
 	public void enemy_without_explosion_leaves_play_going () {
-		calm ();
-		wait (50);
-		var e = live ("enemy").Single ();
+		var e = first_enemy ();
 		e.GetComponent<Enemy> ().type = 0;
 		e.GetComponent<Enemy> ().life = 3;
 		shoot (e);
