@@ -122,7 +122,7 @@ public class Durkcontro : MonoBehaviour {
 				e.GetComponent<Enemy> ().uodatebeishu (Random.Range (1f, 1.5f));
 			} else if (totalnum >= 10 && totalnum <= 15) {
 				e.GetComponent<Enemy> ().uodatebeishu (Random.Range (2f, 2.5f));
-			} else if (totalnum > 15&& totalnum<20) {
+			} else if (totalnum > 15&& totalnum<=20) {
 				e.GetComponent<Enemy> ().uodatebeishu (Random.Range (2.5f, 3f));
 			}
 			if (totalnum >= 20) {
@@ -182,8 +182,11 @@ public class Durkcontro : MonoBehaviour {
 		GameObject o = Instantiate (yunshidie, root);
 		o.transform.localPosition = bom.transform.localPosition;
 		o.transform.localScale = bom.transform.localScale;
-		// Killing the boss wins. Clearing can stops movement, firing and spawning.
-		success.SetActive (true);
+		// Killing the boss wins, unless the round is already lost. Clearing can stops movement,
+		// firing and spawning.
+		if (can) {
+			success.SetActive (true);
+		}
 		can = false;
 		getitem ((AudioClip)Resources.Load ("bgm/bomb"));
 	}
@@ -206,8 +209,11 @@ public class Durkcontro : MonoBehaviour {
 	}
 
 	public void loss(){
-		lose.SetActive (true);
-		can = false;
+		// A round already won or lost keeps its result.
+		if (can) {
+			lose.SetActive (true);
+			can = false;
+		}
 	}
 
 	public void again(){

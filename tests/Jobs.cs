@@ -131,6 +131,7 @@ public class Jobs {
 		Assert.False (warning.activeSelf);
 		wait (1);
 		Assert.True (warning.activeSelf);
+		Assert.InRange (live ("enemy").Last ().GetComponent<Enemy> ().type, 1, 4);
 		Assert.Equal (1, count ("sound: warn"));
 		wait (60);
 		Assert.Equal (2, count ("sound: warn"));
@@ -166,6 +167,8 @@ public class Jobs {
 		Assert.True (find ("success").activeSelf);
 		Assert.False (durk.can);
 		Assert.Equal (1, count ("sound: bomb"));
+		durk.loss ();
+		Assert.False (find ("lose").activeSelf);
 	}
 
 	[Fact]
@@ -210,6 +213,8 @@ public class Jobs {
 		wait (1);
 		Assert.True (find ("lose").activeSelf);
 		Assert.False (durk.can);
+		ship.SendMessage ("bossbomb", e);
+		Assert.False (find ("success").activeSelf);
 		var p = e.transform.localPosition;
 		wait (10);
 		Assert.Equal (p, e.transform.localPosition);
