@@ -119,11 +119,11 @@ public class Durkcontro : MonoBehaviour {
 			enemylist.Add (e);
 			// Scale ranges give life = floor(d×20): 20–30, 40–50, then 50–60.
 			if (totalnum < 10) {
-				e.GetComponent<Enemy> ().uodatebeishu (Random.Range (1f, 1.5f));
+				e.GetComponent<Enemy> ().updatebeishu (Random.Range (1f, 1.5f));
 			} else if (totalnum >= 10 && totalnum <= 15) {
-				e.GetComponent<Enemy> ().uodatebeishu (Random.Range (2f, 2.5f));
+				e.GetComponent<Enemy> ().updatebeishu (Random.Range (2f, 2.5f));
 			} else if (totalnum > 15&& totalnum<=20) {
-				e.GetComponent<Enemy> ().uodatebeishu (Random.Range (2.5f, 3f));
+				e.GetComponent<Enemy> ().updatebeishu (Random.Range (2.5f, 3f));
 			}
 			if (totalnum >= 20) {
 				bosscome ();

@@ -16,7 +16,7 @@ public class Enemy : MonoBehaviour {
 	/// type 1..4 picks the "enemyN" and "enemyNbg" textures. For example, d = 1.27 gives life
 	/// floor(25.4) = 25 at scale 1.27.
 	/// </summary>
-	public void uodatebeishu(float d){
+	public void updatebeishu(float d){
 		type = Random.Range (1, 5);
 		transform.GetChild (0).GetComponent<UITexture> ().mainTexture =(Texture)Resources.Load("enemy"+type+ "bg");
 		transform.GetChild (1).GetComponent<UITexture>().mainTexture =(Texture)Resources.Load("enemy"+type+ "bg");
