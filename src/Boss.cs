@@ -51,7 +51,7 @@ public class Boss : MonoBehaviour {
 
 	void createqa(){
 		print ("s");
-		GameObject eb = (GameObject)Instantiate (qa, root);
+		GameObject eb = Instantiate (qa, root);
 		qab.SetActive (true);
 		int a = Random.Range (1, n);
 		int b = Random.Range (1, n);

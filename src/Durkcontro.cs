@@ -45,8 +45,7 @@ public class Durkcontro : MonoBehaviour {
 	}
 	public void getitem(AudioClip musica){
 		if (GameObject.FindGameObjectWithTag ("data")) {
-			bool f = GameObject.FindGameObjectWithTag ("data").GetComponent<Datag> ().music;
-			if (f) {
+			if (GameObject.FindGameObjectWithTag ("data").GetComponent<Datag> ().music) {
 				GameObject.FindGameObjectWithTag ("data").GetComponent<AudioSource> ().PlayOneShot (musica);
 			}
 		}
@@ -107,15 +106,15 @@ public class Durkcontro : MonoBehaviour {
 	}
 	void createbullet(){
 		getitem ((AudioClip)Resources.Load ("bgm/shoot"));
-		GameObject a = (GameObject)Instantiate (bullet, root);
+		GameObject a = Instantiate (bullet, root);
 		a.transform.localPosition = new Vector3 (transform.localPosition.x+offsetx, transform.localPosition.y+offsety, 0);
-		GameObject b = (GameObject)Instantiate (bullet, root);
+		GameObject b = Instantiate (bullet, root);
 		b.transform.localPosition = new Vector3 (transform.localPosition.x+offsetx2, transform.localPosition.y+offsety2, 0);
 	}
 
 	void createenemy(){
 		if (can) {
-			GameObject e = (GameObject)Instantiate (enemy, root);
+			GameObject e = Instantiate (enemy, root);
 			enemylist.Add (e);
 			// Scale ranges give life = floor(d×20): 20–30, 40–50, then 50–60.
 			if (totalnum < 10) {
