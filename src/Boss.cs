@@ -14,7 +14,7 @@ public class Boss : MonoBehaviour {
 	public GameObject qa;
 	public Transform root;
 	public GameObject qab;
-	int cor;
+	int answer;
 	/// <summary>
 	/// Exclusive upper bound for the operands; it grows by 40 per question, so questions use n =
 	/// 20, 60, 100 and so on.
@@ -51,7 +51,7 @@ public class Boss : MonoBehaviour {
 
 	void createqa(){
 		print ("s");
-		GameObject eb = Instantiate (qa, root);
+		GameObject group = Instantiate (qa, root);
 		qab.SetActive (true);
 		int a = Random.Range (1, n);
 		int b = Random.Range (1, n);
@@ -60,13 +60,13 @@ public class Boss : MonoBehaviour {
 		// With n at 20 this is a two-term sum, at 60 a three-term sum, and from 100 on it takes
 		// the a+b×f+e form, with f from 2 to 4.
 		if (n < 60) {
-			cor = a + b;
+			answer = a + b;
 			qab.transform.GetChild (0).GetComponent<UILabel> ().text = a + "+" + b + "=?";
 		} else if (n >= 60 && n< 100) {
-			cor = a + b+e;
+			answer = a + b+e;
 			qab.transform.GetChild (0).GetComponent<UILabel> ().text = a + "+" + b +"+"+e+ "=?";
 		} else  {
-			cor = a +  b * f+e;
+			answer = a +  b * f+e;
 			qab.transform.GetChild (0).GetComponent<UILabel> ().text = a + "+" + b + "x"+f+"+"+e+ "=?";
 		}
 		// Picks which of the four children (0–3) carries the correct answer. The prefab needs four
@@ -74,19 +74,19 @@ public class Boss : MonoBehaviour {
 		int c = Random.Range (0, 4);
 		for (int i = 0; i < 4; i++){
 			if (i == c) {
-				eb.transform.GetChild (i).GetComponent<Enemy2> ().t = true;
-				eb.transform.GetChild (i).GetComponent<Enemy2> ().life = cor;
-				eb.transform.GetChild (i).transform.GetChild (2).GetComponent<UILabel> ().text = cor + "";
+				group.transform.GetChild (i).GetComponent<Enemy2> ().t = true;
+				group.transform.GetChild (i).GetComponent<Enemy2> ().life = answer;
+				group.transform.GetChild (i).transform.GetChild (2).GetComponent<UILabel> ().text = answer + "";
 			} else {
-				eb.transform.GetChild (i).GetComponent<Enemy2> ().t = false;
-				// Wrong answers are offset by +1..19 or −20..−2, so they never equal cor. They can
+				group.transform.GetChild (i).GetComponent<Enemy2> ().t = false;
+				// Wrong answers are offset by +1..19 or −20..−2, so they never equal the answer. They can
 				// be negative or repeat each other.
 				if (Random.Range (0f, 1f) < 0.5f) {
-					eb.transform.GetChild (i).GetComponent<Enemy2> ().life = cor + Random.Range (1, 20);
-					eb.transform.GetChild (i).transform.GetChild (2).GetComponent<UILabel> ().text = eb.transform.GetChild (i).GetComponent<Enemy2> ().life+"";
+					group.transform.GetChild (i).GetComponent<Enemy2> ().life = answer + Random.Range (1, 20);
+					group.transform.GetChild (i).transform.GetChild (2).GetComponent<UILabel> ().text = group.transform.GetChild (i).GetComponent<Enemy2> ().life+"";
 				} else {
-					eb.transform.GetChild (i).GetComponent<Enemy2> ().life = cor +Random.Range(-20, -1);
-					eb.transform.GetChild (i).transform.GetChild (2).GetComponent<UILabel> ().text = eb.transform.GetChild (i).GetComponent<Enemy2> ().life+"";
+					group.transform.GetChild (i).GetComponent<Enemy2> ().life = answer +Random.Range(-20, -1);
+					group.transform.GetChild (i).transform.GetChild (2).GetComponent<UILabel> ().text = group.transform.GetChild (i).GetComponent<Enemy2> ().life+"";
 				}
 			}
 		}

@@ -25,9 +25,9 @@ public class Durkcontro : MonoBehaviour {
 	public bool can = true;
 	public GameObject lose;
 	bool hascome;
-	bool tt;
+	bool bosstriggered;
 	public GameObject boss;
-	int time2;
+	int enemytime;
 	int totalnum;
 	public GameObject warning;
 	public GameObject yunshidie;
@@ -37,9 +37,9 @@ public class Durkcontro : MonoBehaviour {
 	void Start () {
 		enemylist = new List<GameObject>();
 		// Without a "data" object nothing plays, so every audio call is guarded.
-		AudioClip boss3 = (AudioClip)Resources.Load ("bgm/gameboss0");
+		AudioClip bossbgm = (AudioClip)Resources.Load ("bgm/gameboss0");
 		if (GameObject.FindGameObjectWithTag ("data")) {
-			GameObject.FindGameObjectWithTag ("data").GetComponent<AudioSource>().clip =  boss3;
+			GameObject.FindGameObjectWithTag ("data").GetComponent<AudioSource>().clip =  bossbgm;
 			GameObject.FindGameObjectWithTag ("data").GetComponent<AudioSource>().Play ();
 		}
 	}
@@ -76,29 +76,29 @@ public class Durkcontro : MonoBehaviour {
 				createbullet ();
 				time = 0;
 			}
-			// tt is set once the boss is triggered, which freezes time2 and so stops further
-			// spawns.
-			if (!tt) {
-				time2++;
+			// bosstriggered is set once the boss is triggered, which freezes enemytime and so
+			// stops further spawns.
+			if (!bosstriggered) {
+				enemytime++;
 			}
 			// The first 10 enemies spawn every 50 frames and the rest every 150. totalnum is
 			// incremented before createenemy, and reaching 20 triggers the boss.
 			if (totalnum < 10) {
-				if (time2 >= 50) {
+				if (enemytime >= 50) {
 					totalnum++;
-					time2 = 0;
+					enemytime = 0;
 					createenemy ();
 				}
 			} else if (totalnum>=10&&totalnum<=15) {
-				if (time2 >= 150) {
+				if (enemytime >= 150) {
 					totalnum++;
-					time2 = 0;
+					enemytime = 0;
 					createenemy ();
 				}
 			} else if(totalnum>15&&totalnum<=20){
-				if (time2 >= 150) {
+				if (enemytime >= 150) {
 					totalnum++;
-					time2 = 0;
+					enemytime = 0;
 					createenemy ();
 				}
 			}
@@ -132,15 +132,15 @@ public class Durkcontro : MonoBehaviour {
 	void bosscome(){
 		
 		// Timeline: warning sound at 0 s and 1 s, warning removed at 2 s, boss shown at 2.1 s.
-		tt = true;
+		bosstriggered = true;
 		hascome = true;
 		warning.SetActive (true);
 		getitem ((AudioClip)Resources.Load ("bgm/warn"));
-		Invoke ("playage", 1f);
+		Invoke ("playagain", 1f);
 		Destroy (warning, 2);
 		Invoke ("bosscome2", 2.1f);
 	}
-	void playage(){
+	void playagain(){
 		getitem ((AudioClip)Resources.Load ("bgm/warn"));
 	}
 	void bosscome2(){
