@@ -76,8 +76,7 @@ public class Durkcontro : MonoBehaviour {
 				createbullet ();
 				time = 0;
 			}
-			// bosstriggered is set once the boss is triggered, which freezes enemytime and so
-			// stops further spawns.
+			// bosscome sets bosstriggered, which freezes enemytime and so stops further spawns.
 			if (!bosstriggered) {
 				enemytime++;
 			}
